@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using IDManager.DataContracts;
-using IdManager.Proxy;
+using IDManager.Proxy;
 using System.Data;
 using System.ComponentModel;
 
@@ -74,6 +74,9 @@ namespace DALTELIX.IDManager
             this._counter = (CounterInfo)row["REF"];
             this._operation = op;
             _oldCounter = _counter.Clone();
+            // Set before the dialog is shown: Mono's grids lose rows added to their tables
+            // while the form loads.
+            SetDataToControls();
         }
 
         public Operation operation
@@ -318,13 +321,12 @@ namespace DALTELIX.IDManager
         /// </summary>
         protected virtual void BaseEditForm_Load(object sender, EventArgs e)
         {
-            SetDataToControls();
         }
 
         /// <summary>
-        /// Save carries DialogResult.OK, so clicking it on a modal dialog leads to a close after
-        /// the click handler. cancelClose blocks that single close and is then reset, so Cancel and
-        /// later closes still work.
+        /// Save sets DialogResult.OK only once the counter is saved, so a failed save leaves the
+        /// dialog open (Mono raises the closing events as soon as a button's DialogResult is set,
+        /// before its click handler runs). cancelClose blocks a single close and is then reset.
         /// </summary>
         private void BaseEditForm_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -346,7 +348,6 @@ namespace DALTELIX.IDManager
             catch(Exception ex)
             {
                 MessageBox.Show(ex.Message);
-                cancelClose = true;
                 return;
             }
 
@@ -357,9 +358,8 @@ namespace DALTELIX.IDManager
                 SendDataToService();
                 GetDataFromControls();
                 _oldCounter = _counter.Clone();
-                Close();
+                DialogResult = DialogResult.OK;
             }
-            else cancelClose = true;
         }
 
         protected virtual void buttonCancel_Click(object sender, EventArgs e)
@@ -557,7 +557,6 @@ namespace DALTELIX.IDManager
             // 
             // buttonSave
             // 
-            this.buttonSave.DialogResult = DialogResult.OK;
             resources.ApplyResources(this.buttonSave, "buttonSave");
             this.buttonSave.Name = "buttonSave";
             this.buttonSave.UseVisualStyleBackColor = true;

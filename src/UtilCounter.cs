@@ -8,7 +8,6 @@ using System.Text;
 using System.Windows.Forms;
 using IDManager.DataContracts;
 using IDManager.Proxy;
-using IDManager.ServiceImplementation;
 using MinoTia.DllConfig;
 using Common;
 using System.IO;
