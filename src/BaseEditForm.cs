@@ -317,7 +317,7 @@ namespace DALTELIX.IDManager
         }
 
         /// <summary>
-        /// BaseEditForm_Load - load event. Set all data in conltrols.
+        /// BaseEditForm_Load - load event. The data is set in controls by the constructor.
         /// </summary>
         protected virtual void BaseEditForm_Load(object sender, EventArgs e)
         {

@@ -9,7 +9,7 @@ using IDManager.Proxy;
 
 namespace IDManagerService
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, UseSynchronizationContext = false)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
     public class IDAdministrationService : IIDAdministration
     {
         private readonly List<CounterInfo> counters = new List<CounterInfo>();
