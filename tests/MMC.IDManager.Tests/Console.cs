@@ -107,7 +107,7 @@ namespace MMC.IDManager.Tests
     {
         protected readonly ConsoleFixture console;
         protected readonly TestSnapin snapin;
-        private readonly Form window = new Form();
+        private readonly Form window;
 
         /// <summary>The snap-in shown in a window, as the console's start shows it.</summary>
         protected ConsoleTest(ConsoleFixture console)
@@ -118,6 +118,7 @@ namespace MMC.IDManager.Tests
             this.console = console;
             console.Reset();
             snapin = new TestSnapin();
+            window = new Form();
             snapin.Dock = DockStyle.Fill;
             window.Controls.Add(snapin);
             window.Show();
