@@ -254,14 +254,18 @@ namespace Ironring.Management.MMC
             ListViewItem item = new ListViewItem();
             item.Tag = lParam;
             item.ImageIndex = 0;
+            ShowTexts(item, row);
             resultPane.Items.Add(item);
-            UpdateRow(node, row, lParam);
         }
 
         internal void UpdateRow(ReportNode node, DataRow row, int lParam)
         {
             ListViewItem item = FindRow(node, lParam);
-            if (item == null) return;
+            if (item != null) ShowTexts(item, row);
+        }
+
+        private static void ShowTexts(ListViewItem item, DataRow row)
+        {
             item.SubItems.Clear();
             for (int i = 0; i < row.Table.Columns.Count; i++)
             {

@@ -14,7 +14,7 @@ namespace MMC.IDManager.Tests
         }
 
         /// <summary>Types a counter into the open edit dialog.</summary>
-        private static void Fill(Form dialog, string name, short? step, params IncrementalComponent[] incremental)
+        private static void Fill(Form dialog, string name, bool blankStep, params IncrementalComponent[] incremental)
         {
             Find<TextBox>(dialog, "ctrlName").Text = name;
             // Mono's grids show rows added to a shown table only once they are bound anew.
@@ -27,8 +27,8 @@ namespace MMC.IDManager.Tests
             data.FIXED_PARAMS.AddFIXED_PARAMSRow("prefix", "INV-", 0);
             foreach (IncrementalComponent c in incremental)
             {
-                DataRow row = data.INCREMENTAL_PARAMS.AddINCREMENTAL_PARAMSRow(c.Name, 1, c.StartValue, c.EndValue, c.CurrentValue, (short)c.Position);
-                if (step == null) row["Step"] = DBNull.Value;
+                DataRow row = data.INCREMENTAL_PARAMS.AddINCREMENTAL_PARAMSRow(c.Name, (short)c.Step, c.StartValue, c.EndValue, c.CurrentValue, (short)c.Position);
+                if (blankStep) row["Step"] = DBNull.Value;
                 if (c.CurrentValue < 0) row["CurrentValue"] = DBNull.Value;
             }
             for (int i = 0; i < grids.Length; i++) grids[i].DataSource = sources[i];
@@ -36,7 +36,7 @@ namespace MMC.IDManager.Tests
 
         private static IncrementalComponent Sequence(long start, long end, long current, int position)
         {
-            return new IncrementalComponent { Name = "seq" + position, StartValue = start, EndValue = end, CurrentValue = current, Position = position };
+            return new IncrementalComponent { Name = "seq" + position, Step = 1, StartValue = start, EndValue = end, CurrentValue = current, Position = position };
         }
 
         private static Action<Form> Click(string button)
@@ -88,7 +88,7 @@ namespace MMC.IDManager.Tests
             {
                 Assert.Equal(new DateTime(DateTime.Now.Year, 1, 1), Find<DateTimePicker>(dialog, "ctrlValabilityStart").Value);
                 Assert.Equal(new DateTime(DateTime.Now.Year, 12, 31), Find<DateTimePicker>(dialog, "ctrlValabilityEnd").Value);
-                Fill(dialog, "INVOICE", 1, Sequence(1, 999, 7, 1));
+                Fill(dialog, "INVOICE", false, Sequence(1, 999, 7, 1));
                 Find<Button>(dialog, "buttonSave").PerformClick();
             });
 
@@ -108,7 +108,7 @@ namespace MMC.IDManager.Tests
             // the start value.
             WhileModal(() => ChooseMenuItem(Counters, "New..."), dialog =>
             {
-                Fill(dialog, "INVOICE", 1, Sequence(1, 99999, 42, 2), Sequence(5, 100, -1, 0));
+                Fill(dialog, "INVOICE", false, Sequence(1, 99999, 42, 2), Sequence(5, 100, -1, 0));
                 Find<Button>(dialog, "buttonSave").PerformClick();
             });
 
@@ -126,7 +126,7 @@ namespace MMC.IDManager.Tests
                 Expect("Name field empty!\nIncremental components not set!\n"),
                 dialog =>
                 {
-                    Fill(dialog, "INVOICE", 1, Sequence(1, 999, 1, 1));
+                    Fill(dialog, "INVOICE", false, Sequence(1, 999, 1, 1));
                     Find<Button>(dialog, "buttonSave").PerformClick();
                 },
                 Expect("Another counter with the same name and context exists!\n"),
@@ -144,7 +144,7 @@ namespace MMC.IDManager.Tests
             WhileModal(() => ChooseMenuItem(Counters, "New..."),
                 dialog =>
                 {
-                    Fill(dialog, "INVOICE", null, Sequence(1, 999, 1, 1));
+                    Fill(dialog, "INVOICE", true, Sequence(1, 999, 1, 1));
                     Find<Button>(dialog, "buttonSave").PerformClick();
                 },
                 Expect("The value for column 'Step' in table 'INCREMENTAL_PARAMS' is DBNull."),
@@ -161,7 +161,7 @@ namespace MMC.IDManager.Tests
             WhileModal(() => ChooseMenuItem(Counters, "New..."),
                 dialog =>
                 {
-                    Fill(dialog, "INVOICE", 1, Sequence(1, 999, 1, 1));
+                    Fill(dialog, "INVOICE", false, Sequence(1, 999, 1, 1));
                     DataGridView grid = Find<DataGridView>(dialog, "incrementalParamsGrid");
                     grid.CurrentCell = grid.Rows[0].Cells["stepDataGridViewTextBoxColumn"];
                     grid.BeginEdit(true);
@@ -182,7 +182,7 @@ namespace MMC.IDManager.Tests
             WhileModal(() => ChooseMenuItem(Counters, "New..."),
                 dialog =>
                 {
-                    Fill(dialog, "INVOICE", 1, Sequence(1, 999, 1, 1));
+                    Fill(dialog, "INVOICE", false, Sequence(1, 999, 1, 1));
                     Find<Button>(dialog, "buttonSave").PerformClick();
                 },
                 Expect("A counter named INVOICE with this context exists."));
