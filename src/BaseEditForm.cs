@@ -172,20 +172,26 @@ namespace DALTELIX.IDManager
             EditRow["CURRENT_VALUE"] = ((CounterInfo)EditRow["REF"]).CurrentValue;
         }
 
-        private void SendDataToService()
+        /// <summary>
+        /// False when the service did not save the counter; the error has then been shown.
+        /// </summary>
+        private bool SendDataToService()
         {
             if (operation == Operation.Insert)
             {
                 _counter.ID = UtilCounter.CreateCounter(_counter);
+                if (_counter.ID == -1)
+                    return false;
                 // Keeps the baseline copy's ID in step with the new ID, so a later update compares
                 // counters with matching IDs.
                 _oldCounter.ID = _counter.ID;
                 EditRow["REF"] = _counter;
-                return;
+                return true;
             }
             // The update sends both the edited counter and the copy taken before editing.
             if (operation == Operation.Update)
-                UtilCounter.UpdateCounter(_counter, _oldCounter);
+                return UtilCounter.UpdateCounter(_counter, _oldCounter);
+            return true;
         }
 
         protected virtual void SetCounter()
@@ -289,13 +295,14 @@ namespace DALTELIX.IDManager
 
             // Relies on SetCounter having filled _counter first. Context pairs are compared
             // position by position, so the same pairs in a different order are not counted as
-            // duplicates. The ID check skips the counter being edited.
+            // duplicates. The ID check skips the counter being edited. A listed counter without
+            // a context array has no pairs.
             foreach(CounterInfo c in UtilCounter.Counters)
             {
-                if(c.Name == _counter.Name && c.ID != _counter.ID && c.Context.Length == _counter.Context.Length)
+                if(c.Name == _counter.Name && c.ID != _counter.ID && (c.Context ?? new NameValuePair[0]).Length == _counter.Context.Length)
                 {
                     bool sameContext = true;
-                    for(int i = 0; i < c.Context.Length; i++)
+                    for(int i = 0; i < _counter.Context.Length; i++)
                         if(c.Context[i].Name != _counter.Context[i].Name || c.Context[i].Value != _counter.Context[i].Value)
                         {
                             sameContext = false;
@@ -327,11 +334,24 @@ namespace DALTELIX.IDManager
         /// Save sets DialogResult.OK only once the counter is saved, so a failed save leaves the
         /// dialog open (Mono raises the closing events as soon as a button's DialogResult is set,
         /// before its click handler runs). cancelClose blocks a single close and is then reset.
+        /// A close without a save puts back the values that SetCounter wrote into the row's
+        /// counter, which the list, its cache and Delete go on using.
         /// </summary>
         private void BaseEditForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             e.Cancel = cancelClose;
             if (cancelClose) cancelClose = false;
+            else if (DialogResult != DialogResult.OK)
+            {
+                _counter.Name = _oldCounter.Name;
+                _counter.ValabilityStart = _oldCounter.ValabilityStart;
+                _counter.ValabilityEnd = _oldCounter.ValabilityEnd;
+                _counter.CanReleaseID = _oldCounter.CanReleaseID;
+                _counter.Context = _oldCounter.Context;
+                _counter.FixedComponents = _oldCounter.FixedComponents;
+                _counter.IncrementalComponents = _oldCounter.IncrementalComponents;
+                _counter.CurrentValue = _oldCounter.CurrentValue;
+            }
         }
 
         /// <summary>
@@ -353,9 +373,11 @@ namespace DALTELIX.IDManager
 
             // The order is fixed: save to the service, copy the values back to the row, then
             // re-clone the baseline so that a later update compares against the saved state.
+            // A save that the service refuses leaves the row and the dialog as they are.
             if(ValidCounter())
             {
-                SendDataToService();
+                if (!SendDataToService())
+                    return;
                 GetDataFromControls();
                 _oldCounter = _counter.Clone();
                 DialogResult = DialogResult.OK;

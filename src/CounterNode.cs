@@ -24,20 +24,19 @@ namespace DALTELIX.IDManager
     {
         private void SetLanguage()
         {
-            // Fallback used when the setting cannot be read; a missing key yields null rather than
-            // an exception, which the second try absorbs.
+            // Fallback used when the setting cannot be read or is missing.
             System.String cultureToUse = "en-US";
             try
             {
-                cultureToUse = System.Configuration.ConfigurationManager.AppSettings["language"];
+                cultureToUse = System.Configuration.ConfigurationManager.AppSettings["language"] ?? "en-US";
             }
             catch
             {
                 cultureToUse = "en-US";
             }
 
-            // An unknown or null culture name throws here and is swallowed, leaving the thread
-            // culture unchanged.
+            // An unknown culture name throws here and is swallowed, leaving the thread culture
+            // unchanged.
             try
             {
                 Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(cultureToUse);

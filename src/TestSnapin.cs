@@ -145,6 +145,7 @@ namespace DALTELIX.IDManager
                 CounterNode node1 = (CounterNode)RootNode.Children[0];
                 node1.RefreshReportTable();
             }
+            view.Dispose();
         }
 
        

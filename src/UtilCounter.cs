@@ -188,7 +188,15 @@ namespace DALTELIX.IDManager
         /// </summary>
         public static void RefreshPoxy()
         {
-            saClient.Close();
+            // A channel faulted by a failed call cannot be closed, only aborted.
+            if (saClient.State == CommunicationState.Faulted)
+            {
+                saClient.Abort();
+            }
+            else
+            {
+                saClient.Close();
+            }
             saClient = loadSaClient();
             Counters.Clear();
             isCacheLoaded = false;

@@ -185,9 +185,11 @@ namespace MMC.IDManager.Tests
                     Fill(dialog, "INVOICE", false, Sequence(1, 999, 1, 1));
                     Find<Button>(dialog, "buttonSave").PerformClick();
                 },
-                Expect("A counter named INVOICE with this context exists."));
+                Expect("A counter named INVOICE with this context exists."),
+                Click("buttonCancel"));
 
             Assert.Single(console.Service.GetCounters(null, null));
+            Assert.Empty(snapin.ResultList.Items);
         }
 
         [Fact]
@@ -238,7 +240,29 @@ namespace MMC.IDManager.Tests
 
             WhileModal(() => ChooseMenuItem(Counters, "Modify..."),
                 Click("buttonSave"),
-                Expect("The counter INVOICE does not exist."));
+                Expect("The counter INVOICE does not exist."),
+                Click("buttonCancel"));
+        }
+
+        [Fact]
+        public void CancelledModifyKeepsCounterThatDeleteSends()
+        {
+            console.Service.AddCounter(NewCounter("INVOICE", "ACME"));
+            console.Service.AddCounter(NewCounter("ORDER", "ACME"));
+            snapin.SelectScopeNode(Counters);
+            snapin.SelectResultRows(0);
+
+            WhileModal(() => ChooseMenuItem(Counters, "Modify..."),
+                dialog =>
+                {
+                    Find<TextBox>(dialog, "ctrlName").Text = "ORDER";
+                    Find<Button>(dialog, "buttonSave").PerformClick();
+                },
+                Expect("Another counter with the same name and context exists!\n"),
+                Click("buttonCancel"));
+            WhileModal(() => snapin.DeleteResultRows(), Expect("Are you sure you want to delete selected rows?", DialogResult.Yes));
+
+            Assert.Equal("ORDER", console.Service.GetCounters(null, null).Single().Name);
         }
 
         [Fact]
