@@ -129,7 +129,7 @@ namespace DALTELIX.IDManager
 
                 // The proxy is rebuilt after the new endpoint values are set, otherwise it would
                 // keep the old addresses.
-                UtilCounter.RefreshPoxy();
+                UtilCounter.RefreshProxy();
                 if (bo.Restart)
                 {
                     // Exit only queues shutdown, so the refresh steps below still run.

@@ -119,7 +119,7 @@ namespace DALTELIX.IDManager
             {
                 if (value != null)
                 {
-                    // A new port only affects calls after RefreshPoxy rebuilds the client.
+                    // A new port only affects calls after RefreshProxy rebuilds the client.
                     serviceEndpointPort = value;
                     Util.SetConfigSetting("ServiceEndpointPort", value, DllPath, DllFile);
                 }
@@ -186,7 +186,7 @@ namespace DALTELIX.IDManager
         /// Call after changing server or port settings; it also empties the cache so the next load
         /// refetches.
         /// </summary>
-        public static void RefreshPoxy()
+        public static void RefreshProxy()
         {
             // A channel faulted by a failed call cannot be closed, only aborted.
             if (saClient.State == CommunicationState.Faulted)
