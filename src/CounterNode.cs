@@ -83,15 +83,15 @@ namespace DALTELIX.IDManager
             AddTopMenuItem(new Ironring.Management.MMC.MenuItem("New...", "", new MenuCommandHandler(MenuHandlerNew)));
             AddTopMenuItem(new Ironring.Management.MMC.MenuItem("Modify...", "", new MenuCommandHandler(MenuHandlerModify)));
 			// Double-click reuses the Modify handler so both paths share one edit flow.
-			OnDblClickEvent += new NodeNotificationHandler(SubscriptionReportNode_OnDblClickEvent);
-			OnExpandEvent += new NodeNotificationHandler(SubscriptionReportNode_OnExpandEvent);
+			OnDblClickEvent += new NodeNotificationHandler(CounterNode_OnDblClickEvent);
+			OnExpandEvent += new NodeNotificationHandler(CounterNode_OnExpandEvent);
 	
 			// The table must exist before the node is expanded, because FillReportTable clears it
 			// without a null check.
 			CreateReportTable();
 		}
 
-		private void SubscriptionReportNode_OnExpandEvent(object sender, NodeEventArgs args)
+		private void CounterNode_OnExpandEvent(object sender, NodeEventArgs args)
 		{
 			FillReportTable();
 		}
@@ -117,18 +117,18 @@ namespace DALTELIX.IDManager
             {
                 // Counters is a shared static list, so rows reflect whatever the last LoadCounters
                 // left in it.
-                foreach (CounterInfo CounterInfo in UtilCounter.Counters)
+                foreach (CounterInfo counter in UtilCounter.Counters)
                 {
                     // Create a data row
                     DataRow dtRow = Table.NewRow();
 
                     // Set up the values
-                    dtRow["REF"] = CounterInfo;
-                    dtRow["NAME"] = CounterInfo.Name;
-                    dtRow["VALABILITY_START"] = CounterInfo.ValabilityStart;
-                    dtRow["VALABILITY_END"] = CounterInfo.ValabilityEnd;
-                    dtRow["CAN_RELEASE_ID"] = CounterInfo.CanReleaseID;
-                    dtRow["CURRENT_VALUE"] = CounterInfo.CurrentValue;
+                    dtRow["REF"] = counter;
+                    dtRow["NAME"] = counter.Name;
+                    dtRow["VALABILITY_START"] = counter.ValabilityStart;
+                    dtRow["VALABILITY_END"] = counter.ValabilityEnd;
+                    dtRow["CAN_RELEASE_ID"] = counter.CanReleaseID;
+                    dtRow["CURRENT_VALUE"] = counter.CurrentValue;
 
                     // Add a row to the table
                     Table.Rows.Add(dtRow);
@@ -268,7 +268,7 @@ namespace DALTELIX.IDManager
 		}
 
 	
-		private void SubscriptionReportNode_OnDblClickEvent(object sender, NodeEventArgs args)
+		private void CounterNode_OnDblClickEvent(object sender, NodeEventArgs args)
 		{
 			// Raise the properties menu item
 			MenuHandlerModify(sender, null);
@@ -283,11 +283,11 @@ namespace DALTELIX.IDManager
             // fill.
             dtRow["REF"] = new CounterInfo();
 
-            BaseEditForm fomModify = new BaseEditForm(dtRow, Operation.Insert);
+            BaseEditForm editForm = new BaseEditForm(dtRow, Operation.Insert);
 
             try
             {
-                if (fomModify.ShowDialog() == DialogResult.OK)
+                if (editForm.ShowDialog() == DialogResult.OK)
                 {
                     // The row joins the table only after OK; on cancel it is discarded unattached.
                     base.Table.Rows.Add(dtRow);
@@ -312,10 +312,10 @@ namespace DALTELIX.IDManager
 			if ( dtRow != null )
 			{
 				// Create a dialog box
-				BaseEditForm fomModify = new BaseEditForm(dtRow, Operation.Update);
+				BaseEditForm editForm = new BaseEditForm(dtRow, Operation.Update);
 				try
 				{
-					if (fomModify.ShowDialog() == DialogResult.OK)  
+					if (editForm.ShowDialog() == DialogResult.OK)  
 					{
 						// Accepted only after the form returns OK, so a cancelled dialog keeps the
 						// row's pending changes.

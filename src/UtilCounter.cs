@@ -247,7 +247,7 @@ namespace DALTELIX.IDManager
             }
         }
 
-        public static Int32 CreateCounter(CounterInfo CounterInfo)
+        public static Int32 CreateCounter(CounterInfo counter)
         {
             // Returns -1 whenever the service call fails for any reason.
             short result = -1;
@@ -255,7 +255,7 @@ namespace DALTELIX.IDManager
             {
                 try
                 {
-                    result = saClient.AddCounter(CounterInfo);
+                    result = saClient.AddCounter(counter);
                 }
                 catch (FaultException<InvalidParametersException> ex)
                 {
@@ -300,13 +300,13 @@ namespace DALTELIX.IDManager
 
         }
 
-        public static Boolean DeleteCounter(CounterInfo CounterInfo)
+        public static Boolean DeleteCounter(CounterInfo counter)
         {
             using (DllConfig config = new DllConfig(DllPath, ConfigFile))
             {
                 try
                 {
-                    saClient.NullifyCounter(CounterInfo.Name, CounterInfo.Context);
+                    saClient.NullifyCounter(counter.Name, counter.Context);
                     return true;
                 }
                 catch (FaultException<InvalidParametersException> ex)
