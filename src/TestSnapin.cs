@@ -49,21 +49,21 @@ namespace DALTELIX.IDManager
                 BaseNode.DefaultResultPaneImages = m_SharedResultViewImages;
 
                 // 创建根目录树节点
-                BaseNode scomNode = new BaseNode(this);
+                BaseNode rootNode = new BaseNode(this);
 
-                scomNode.Pasteable = true;
-                scomNode.DisplayName = DisplayName;
+                rootNode.Pasteable = true;
+                rootNode.DisplayName = DisplayName;
 
                 /* Hook events for the Root Node, we need to associate the Task (Menu) items,
                  * which will be displayed on next click, all these events must be defined here!
                  */
-                scomNode.OnSelectScopeEvent += new NodeNotificationHandler(RootNode_OnSelect);
-                scomNode.OnDeleteEvent += new NodeNotificationHandler(RootNode_OnDelete);
+                rootNode.OnSelectScopeEvent += new NodeNotificationHandler(RootNode_OnSelect);
+                rootNode.OnDeleteEvent += new NodeNotificationHandler(RootNode_OnDelete);
 
                 /* Now add the TASK items */
                 MenuItem menuItem = new MenuItem("Connection Configuration", "Connection Configuration", new MenuCommandHandler(ConnectionConfiguration));
-                scomNode.AddTaskMenuItem(menuItem);
-                RootNode = scomNode;
+                rootNode.AddTaskMenuItem(menuItem);
+                RootNode = rootNode;
 
                 // 创建菜单树，树节点子项
                 using (DllConfig dllConfig = new DllConfig(UtilCounter.DllPath, UtilCounter.ConfigFile))
@@ -107,9 +107,9 @@ namespace DALTELIX.IDManager
 
         protected void CreateReportNodes()
         {
-            CounterNode node1 = new CounterNode(this);
-            node1.DisplayName = "CounterInfo Node";
-            RootNode.AddChild(node1);
+            CounterNode counterNode = new CounterNode(this);
+            counterNode.DisplayName = "CounterInfo Node";
+            RootNode.AddChild(counterNode);
         }
 
         protected void ConnectionConfiguration(object sender, BaseNode arg)
@@ -142,8 +142,8 @@ namespace DALTELIX.IDManager
                 ((System.Windows.Forms.Control)RootNode.Snapin).Refresh();
                 // Assumes the counter node is the first and only child added by CreateReportNodes;
                 // an empty or reordered child list throws here.
-                CounterNode node1 = (CounterNode)RootNode.Children[0];
-                node1.RefreshReportTable();
+                CounterNode counterNode = (CounterNode)RootNode.Children[0];
+                counterNode.RefreshReportTable();
             }
             view.Dispose();
         }
