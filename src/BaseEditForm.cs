@@ -217,7 +217,7 @@ namespace DALTELIX.IDManager
                 _counter.FixedComponents[i].ID = counter1.FIXED_PARAMS[i].ID;
                 _counter.FixedComponents[i].Name = counter1.FIXED_PARAMS[i].Name;
                 _counter.FixedComponents[i].Value = counter1.FIXED_PARAMS[i].Value;
-                _counter.FixedComponents[i].Position = (int)counter1.FIXED_PARAMS[i].Position;
+                _counter.FixedComponents[i].Position = counter1.FIXED_PARAMS[i].Position;
             }
 
             _counter.IncrementalComponents = new IncrementalComponent[counter1.INCREMENTAL_PARAMS.Rows.Count];

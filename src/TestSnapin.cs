@@ -139,7 +139,7 @@ namespace DALTELIX.IDManager
                 // Renames the root node so its label shows the updated server and port.
                 RootNode.UpdateThisNode(DisplayName, null);
                 this.Refresh();
-                ((System.Windows.Forms.Control)RootNode.Snapin).Refresh();
+                RootNode.Snapin.Refresh();
                 // Assumes the counter node is the first and only child added by CreateReportNodes;
                 // an empty or reordered child list throws here.
                 CounterNode counterNode = (CounterNode)RootNode.Children[0];
@@ -174,8 +174,7 @@ namespace DALTELIX.IDManager
 
         protected void RootNode_OnSetToolbar(object sender, NodeEventArgs args)
         {
-            BaseNode node = (BaseNode)sender;
-            SetToolbarArgs stArgs = (SetToolbarArgs)(object)args;
+            SetToolbarArgs stArgs = (SetToolbarArgs)args;
 
             // Without a toolbar there is nothing to attach or detach.
             if (stArgs.Toolbar == null) return;
@@ -188,8 +187,7 @@ namespace DALTELIX.IDManager
         }
         protected void RootNode_OnToolbarCommand(object sender, NodeEventArgs args)
         {
-            BaseNode node = (BaseNode)sender;
-            ToolbarCommandArgs tbArgs = (ToolbarCommandArgs)(object)args;
+            ToolbarCommandArgs tbArgs = (ToolbarCommandArgs)args;
             System.Windows.Forms.MessageBox.Show(string.Format("Toolbar button ¹ {0} pressed!", Convert.ToString(tbArgs.verb)), "Node_OnToolbarCommandEvent");
         }
     }

@@ -259,15 +259,15 @@ namespace DALTELIX.IDManager
                 }
                 catch (FaultException<InvalidParametersException> ex)
                 {
-                    System.Windows.Forms.MessageBox.Show(ex.Detail.ErrorMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error); ;
+                    System.Windows.Forms.MessageBox.Show(ex.Detail.ErrorMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 catch (FaultException<CounterAlreadyExistException> ex)
                 {
-                    System.Windows.Forms.MessageBox.Show(ex.Detail.ErrorMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error); ;
+                    System.Windows.Forms.MessageBox.Show(ex.Detail.ErrorMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 catch (Exception _e)
                 {
-                    System.Windows.Forms.MessageBox.Show(_e.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error); ;
+                    System.Windows.Forms.MessageBox.Show(_e.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
             }
             return result;

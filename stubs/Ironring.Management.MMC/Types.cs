@@ -22,14 +22,14 @@ namespace Ironring.Management.MMC
         void Detach(object control);
     }
 
-    public class SetToolbarArgs : EventArgs
+    public class SetToolbarArgs : NodeEventArgs
     {
         public bool bSelect;
         public object Toolbar;
         public IControlbar ControlBar;
     }
 
-    public class ToolbarCommandArgs : EventArgs
+    public class ToolbarCommandArgs : NodeEventArgs
     {
         public int verb;
     }
