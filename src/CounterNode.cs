@@ -238,16 +238,13 @@ namespace DALTELIX.IDManager
                 {
                     foreach (DataColumn col in m_table.Columns)
                     {
-                        string sCaption = col.Caption;
-                        
-                        int col_ordinal = col.Ordinal;
                         // -1 asks the console for its default width; 0 hides the column.
                         int width = -1;
                         
                         if (col.Caption == "HIDDEN")
                             width = 0;
                         
-                        header.InsertColumn(col_ordinal, sCaption, (int)MMC_TEXT_ALIGNMENT.MMC_TEXT_ALIGN_LEFT, width);
+                        header.InsertColumn(col.Ordinal, col.Caption, (int)MMC_TEXT_ALIGNMENT.MMC_TEXT_ALIGN_LEFT, width);
                         
                     }
                 }
