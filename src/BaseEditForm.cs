@@ -396,17 +396,17 @@ namespace DALTELIX.IDManager
         private void contextGrid_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             int iColumn = e.ColumnIndex;
-            string columnID = (sender as DataGridView).Columns[iColumn].HeaderText;
+            string columnHeader = (sender as DataGridView).Columns[iColumn].HeaderText;
             ComponentResourceManager resources = new ComponentResourceManager(typeof(BaseEditForm));
-            MessageBox.Show(resources.GetString("errorDataOnRow") + columnID);
+            MessageBox.Show(resources.GetString("errorDataOnRow") + columnHeader);
         }
 
         private void incrementalParamsGrid_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             int iColumn = e.ColumnIndex;
-            string columnID = (sender as DataGridView).Columns[iColumn].HeaderText;
+            string columnHeader = (sender as DataGridView).Columns[iColumn].HeaderText;
             ComponentResourceManager resources = new ComponentResourceManager(typeof(BaseEditForm));
-            MessageBox.Show(resources.GetString("errorDataOnRow") + columnID);
+            MessageBox.Show(resources.GetString("errorDataOnRow") + columnHeader);
         }
 
         protected override void Dispose(bool disposing)
